@@ -103,12 +103,12 @@ public class PlayerMovementController : MonoBehaviour
         }
     }
     void UpStairs() {
-        if(Input.GetKey(KeyCode.W) || Input.GetAxisRaw("Vertical") == -1) {
+        if(Input.GetKey(KeyCode.W) || Input.GetAxisRaw("Vertical") == 1) {
           transform.Translate(new Vector2(0,1)*Time.deltaTime  * speed * 1/timeSpeed);
         }
     }
     void DownStairs() {
-        if(Input.GetKey(KeyCode.S) || Input.GetAxisRaw("Vertical") == 1) {
+        if(Input.GetKey(KeyCode.S) || Input.GetAxisRaw("Vertical") == -1) {
           transform.Translate(new Vector2(0,-1)*Time.deltaTime  * speed * 1/timeSpeed);
         }
     }
