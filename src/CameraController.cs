@@ -36,7 +36,7 @@ public class CameraController : MonoBehaviour
 		else {
 			// Saved before the follow move and reused as the centre of the next shake.
 			initialPosition = gameObject.transform.localPosition;
-        	transform.position = new Vector3 (playerPosition.transform.position.x,playerPosition.transform.position.y,-10);
+        	if(playerPosition) transform.position = new Vector3 (playerPosition.transform.position.x,playerPosition.transform.position.y,-10);
 			currentTime = 0;
 
 		}

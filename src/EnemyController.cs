@@ -54,9 +54,9 @@ public class EnemyController : MonoBehaviour
 			}
 			else if(actualTime >= coolDown) {
 				missileShooted = Instantiate(missile,new Vector2(shootPoint.position.x,shootPoint.position.y),transform.rotation);
-				// Velocity depends on frame time: at 60 fps, 0.0167 × 0.5 × 100 ≈ 0.83; dividing
-				// by timeScale cancels slow time's shorter deltaTime.
-				missileShooted.GetComponent<Rigidbody2D>().velocity = transform.TransformDirection(Vector2.right * Time.deltaTime * shootSpeed * 100 * (1/Time.timeScale));
+				// The fixed step keeps the velocity the same at any frame rate and timeScale:
+				// 0.02 × 0.5 × 100 = 1.
+				missileShooted.GetComponent<Rigidbody2D>().velocity = transform.TransformDirection(Vector2.right * Time.fixedDeltaTime * shootSpeed * 100);
 			   actualTime = 0;
 			}
 			

@@ -28,7 +28,7 @@ public class EnemyMissile : MonoBehaviour
             Destroy(gameObject);
         }
 		else if(collision.gameObject.tag == "Player") {
-			player.GetComponent<HealthController>().health -= damage;
+			collision.gameObject.GetComponent<HealthController>().health -= damage;
 			Destroy(gameObject);
 			cc.isShakcing = true;
 			

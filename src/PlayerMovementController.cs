@@ -90,13 +90,13 @@ public class PlayerMovementController : MonoBehaviour
             }
             else if(isGrounded) {
             isGrounded = false;
-                // At timeScale 0.6 or above the impulse is not compensated; below that it is
-                // scaled by 1/timeSpeed.
+                // The impulse takes the fixed step, not this frame's time. At timeScale 0.6 or above
+                // it is not compensated; below that it is scaled by 1/timeSpeed.
                 if(Time.timeScale >= 0.6f) {
-                  rb.AddForce(new Vector2(0,1) * Time.deltaTime * 100 * jumpForce,ForceMode2D.Impulse);   
+                  rb.AddForce(new Vector2(0,1) * Time.fixedDeltaTime * Time.timeScale * 100 * jumpForce,ForceMode2D.Impulse);   
                 }
                 else {
-                 rb.AddForce(new Vector2(0,1) * Time.deltaTime * 100 * jumpForce * (1/timeSpeed),ForceMode2D.Impulse);   
+                 rb.AddForce(new Vector2(0,1) * Time.fixedDeltaTime * Time.timeScale * 100 * jumpForce * (1/timeSpeed),ForceMode2D.Impulse);   
                 }
             }
 

@@ -31,9 +31,9 @@ public class TurretController : MonoBehaviour
 			
 			if(actualTime >= coolDown) {
 				missileShooted = Instantiate(missile,new Vector2(shootPoint.position.x,shootPoint.position.y),transform.rotation);
-				// Same launch formula as the enemy: scaled deltaTime divided by timeScale keeps
-				// the launch value from shrinking in slow time.
-				missileShooted.GetComponent<Rigidbody2D>().velocity = transform.TransformDirection(Vector2.right * Time.deltaTime * shootSpeed * 100 * (1/Time.timeScale));
+				// Same launch formula as the enemy: the fixed step keeps the launch value from
+				// changing with frame rate or slow time.
+				missileShooted.GetComponent<Rigidbody2D>().velocity = transform.TransformDirection(Vector2.right * Time.fixedDeltaTime * shootSpeed * 100);
 			   actualTime = 0;
 			}
 			

@@ -37,15 +37,14 @@ public class WeaponController : MonoBehaviour
         if (pmc.isLeft)
         {
             bulletShooted = Instantiate(bulletPrefab, new Vector2(weaponPosition.transform.position.x - bulletOffset, weaponPosition.transform.position.y), playerRotation.rotation);
-            // Speed scales with this frame's deltaTime and is divided by timeScale, so at
-            // timeScale 0.5 the launch speed doubles; timeScale 0 divides by zero.
-            bulletShooted.GetComponent<Rigidbody2D>().velocity = transform.TransformDirection(Vector2.right * Time.deltaTime * shootSpeed * 100f * (1/Time.timeScale));
+            // The fixed step keeps the launch speed the same at any frame rate and timeScale.
+            bulletShooted.GetComponent<Rigidbody2D>().velocity = transform.TransformDirection(Vector2.right * Time.fixedDeltaTime * shootSpeed * 100f);
         }
         else
         {
             // The spawn point sits bulletOffset units ahead of the weapon on the facing side.
             bulletShooted = Instantiate(bulletPrefab, new Vector2(weaponPosition.transform.position.x + bulletOffset, weaponPosition.transform.position.y), playerRotation.rotation);
-            bulletShooted.GetComponent<Rigidbody2D>().velocity = transform.TransformDirection(Vector2.right * Time.deltaTime * shootSpeed * 100f * (1 / Time.timeScale));
+            bulletShooted.GetComponent<Rigidbody2D>().velocity = transform.TransformDirection(Vector2.right * Time.fixedDeltaTime * shootSpeed * 100f);
         }
         cc.isShakcing = true;
 

@@ -41,9 +41,10 @@ public class JobTests
     public void JumpRaisesGravityNearTheTopAndLands()
     {
         Run(2);
-        Run(1, KeyCode.Space);
+        Input.Hold(KeyCode.Space);
+        Engine.Frame(1 / 30f); // a long frame gives the same impulse
         var rb = Of<Rigidbody2D>();
-        Assert.True(rb.velocity.y > 3);
+        Assert.Equal(4, rb.velocity.y, 3);
         bool raised = false;
         for (int i = 0; i < 60; i++)
         {
@@ -171,10 +172,11 @@ public class JobTests
     public void ShootFiresAheadOnTheFacingSide()
     {
         Run(2);
-        Run(1, KeyCode.Mouse0);
+        Input.Hold(KeyCode.Mouse0);
+        Engine.Frame(1 / 30f);
         var bullet = Of<WeaponController>().bulletShooted;
         Assert.Equal(0.5f, bullet.transform.position.x, 4);
-        Assert.True(bullet.GetComponent<Rigidbody2D>().velocity.x > 0);
+        Assert.Equal(10, bullet.GetComponent<Rigidbody2D>().velocity.x, 3);
         Assert.True(Shake.isShakcing);
         Run(1, KeyCode.A);
         Run(1, KeyCode.Mouse0);
@@ -205,7 +207,7 @@ public class JobTests
         Assert.Equal(24 - 10 * 0.5f / 60, level.enemy.transform.position.x, 4);
         Assert.Null(enemy.missileShooted);
         Place(Player, 22, 0.5f);
-        Run(1);
+        Engine.Frame(1 / 30f);
         FiresEachCoolDown(() => enemy.missileShooted);
         Place(Player, 25.5f, 0.5f);
         Run(1);
@@ -229,15 +231,16 @@ public class JobTests
         Run(5);
         Assert.Null(turret.missileShooted);
         Place(Player, 29, 0.5f);
-        Run(1);
+        Engine.Frame(1 / 30f);
         FiresEachCoolDown(() => turret.missileShooted);
     }
 
-    // The first missile flies toward the start; the next comes only after coolDown (1 s).
+    // The first missile flies toward the start at 1 a second, even from a long frame; the next
+    // comes only after coolDown (1 s).
     static void FiresEachCoolDown(System.Func<GameObject> shot)
     {
         var first = shot();
-        Assert.True(first.GetComponent<Rigidbody2D>().velocity.x < 0);
+        Assert.Equal(-1, first.GetComponent<Rigidbody2D>().velocity.x, 3);
         Run(30);
         Assert.Same(first, shot());
         Run(40);
@@ -247,9 +250,12 @@ public class JobTests
     [Fact]
     public void MissileHitsThePlayerAndStaysOnlyOnAnEnemy()
     {
-        var onPlayer = Spawn(level.missilePrefab, 0.6f, 0.5f);
+        var onPlayer = Spawn(level.missilePrefab, 3, 3);
         var onEnemy = Spawn(level.missilePrefab, 23.4f, 0.5f);
         var onGround = Spawn(level.missilePrefab, 3, 0.1f);
+        Run(1);
+        Object.Destroy(Player); // it hits the respawned player
+        Place(onPlayer, 0.6f, 0.5f);
         Run(2);
         Assert.Equal(90, Of<HealthController>().health);
         Assert.True(Shake.isShakcing);

@@ -39,6 +39,7 @@ public static class Input
 public static class Time
 {
     public static float timeScale = 1;
+    public static float fixedDeltaTime = 0.02f;
     internal static float frameSeconds;
     public static float deltaTime => frameSeconds * timeScale;
 }
